@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AYellowpaper.SerializedCollections;
-using Constants;
 using DG.Tweening;
 using NaughtyAttributes;
 using TMPro;

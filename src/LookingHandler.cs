@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Rendering.VirtualTexturing;
 using Zenject;
 
 /// <summary>

@@ -1,0 +1,12 @@
+public enum DialogueConditionType
+{
+    UsedCostum,
+    SeenPhrase,
+    NotSeenPhrase,
+    HasClue,
+    And,
+    Or,
+    PressureType,
+    HasAnger,
+    NoAnger
+}

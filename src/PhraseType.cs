@@ -1,0 +1,7 @@
+public enum PhraseType
+{
+    Player,
+    NPC_Base,
+    NPC_Angry,
+    System
+}

@@ -1,0 +1,9 @@
+// Replaces DOTween's Ease: OutQuad is the default.
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        Linear,
+        OutQuad
+    }
+}

@@ -1,0 +1,5 @@
+// Replaces DOTween's TweenCallback.
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+}

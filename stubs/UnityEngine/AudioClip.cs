@@ -1,0 +1,11 @@
+// Stand-in for Unity's AudioClip: a silent clip of a length.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, length = lengthSamples / (float)frequency };
+    }
+}

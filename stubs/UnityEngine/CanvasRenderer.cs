@@ -1,0 +1,7 @@
+// Stand-in for Unity's CanvasRenderer (UnityEngine): holds nothing here.
+namespace UnityEngine
+{
+    public class CanvasRenderer : Component
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's FindObjectsInactive (UnityEngine).
+namespace UnityEngine
+{
+    public enum FindObjectsInactive
+    {
+        Exclude,
+        Include
+    }
+}
