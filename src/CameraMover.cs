@@ -42,13 +42,14 @@ public class CameraMover : MonoBehaviour
         cam.parent = tr;
         inputManager.SetPlayerEnabled(false);
 
-        moveTween = cam.DOLocalMove(Vector3.zero, animatinTime).OnComplete(() =>
+        // Independent of timeScale, since the clue panel pauses the game just before this move.
+        moveTween = cam.DOLocalMove(Vector3.zero, animatinTime).SetUpdate(true).OnComplete(() =>
         {
             // The cursor unlocks only once the move finishes; killing this tween early skips the
             // unlock.
             cursorManager.SetLockMode(false);
         });
-        rotateTween = cam.DOLocalRotate(Vector3.zero, animatinTime);
+        rotateTween = cam.DOLocalRotate(Vector3.zero, animatinTime).SetUpdate(true);
     }
 
     public void MoveToPlayer()

@@ -271,9 +271,8 @@ public class PlayerController : MonoBehaviour
         // Ground speed is turned into a 0..1 fraction of maxFovSpeed; e.g. speed 5 with
         // maxFovSpeed 10 gives 0.5.
         float target = speed / maxFovSpeed;
-        // MoveTowards steps from minFov toward maxFov by that fraction in degrees, so with minFov
-        // 60 and maxFov 90, 0.5 gives 60.5, not 75.
-        targetFov = Mathf.MoveTowards(minFov, maxFov, target);
+        // The fraction spans minFov..maxFov, so with minFov 60 and maxFov 90, 0.5 gives 75.
+        targetFov = Mathf.Lerp(minFov, maxFov, target);
         cam.fieldOfView = Mathf.MoveTowards(cam.fieldOfView, targetFov, fovChangeSpeed * Time.deltaTime);
     }
 
@@ -507,9 +506,9 @@ public class PlayerController : MonoBehaviour
 
     private void ApplyCameraShake()
     {
-        // This sets the full local position every frame, so the head-bob height set just before is
-        // replaced.
+        // The height keeps the head bob that UpdateHeadBob set just before.
         Vector3 finalPosition = originalCameraLocalPos + currentShakeOffset;
+        finalPosition.y = cameraTransform.localPosition.y;
         cameraTransform.localPosition = finalPosition;
     }
 

@@ -31,9 +31,8 @@ public class ShapeMenuOpener : MonoBehaviour
             tween.Kill();
         }
 
-        // A DOTween tween ignores timeScale only when set to be independent; with the map paused
-        // this needs that setting to animate.
-        tween = mask.DOSizeDelta(openMaskScale, showTime);
+        // Independent of timeScale, so the mask opens while the map keeps the game paused.
+        tween = mask.DOSizeDelta(openMaskScale, showTime).SetUpdate(true);
         group.blocksRaycasts = true;
         group.interactable = true;
     }

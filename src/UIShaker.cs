@@ -61,8 +61,8 @@ public class UIShaker : MonoBehaviour
 
     private IEnumerator ShakeCoroutine(float duration)
     {
-        // Turns off continuous shaking during the burst, then sets it true at the end even if it
-        // was false before.
+        // Turns off continuous shaking during the burst, then puts back the value it had.
+        bool wasContinuous = continuous;
         continuous = false;
 
         float elapsed = 0f;
@@ -75,7 +75,7 @@ public class UIShaker : MonoBehaviour
         }
 
         rectTransform.anchoredPosition = originalPosition;
-        continuous = true;
+        continuous = wasContinuous;
     }
 
     // Метод для сброса позиции
