@@ -33,7 +33,7 @@ public static class Commands
                 Engine.SetMouseDelta(new Vector2(Float(words[1]), Float(words[2])));
                 Engine.Step(words.Length > 3 ? Int(words[3]) : 1);
                 Engine.SetMouseDelta(Vector2.zero);
-                Engine.Step();
+                Engine.Step(30);
                 return null;
             case "mouse" when words.Length == 3:
                 Engine.SetPointer(new Vector2(Float(words[1]), Float(words[2])));

@@ -92,7 +92,9 @@ public static class Make
 
     public static AnimatedCanvasGroup Group(string name, Transform parent, float x = 0, float y = 0, float width = 400, float height = 300)
     {
-        return Add<AnimatedCanvasGroup>(UI(name, parent, x, y, width, height).gameObject, "showTime", 0.25f);
+        AnimatedCanvasGroup group = Add<AnimatedCanvasGroup>(UI(name, parent, x, y, width, height).gameObject, "showTime", 0.25f);
+        group.GetComponent<CanvasGroup>().alpha = 0;
+        return group;
     }
 
     public static Button Button(string name, Transform parent, string label)

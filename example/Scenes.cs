@@ -43,8 +43,8 @@ public static class Scenes
         Camera camera = Add<Camera>(cameraObject);
         RunModule runModule = Add<RunModule>(player, "runMultiplier", 2f);
         PlayerController controller = Add<PlayerController>(player, "moveSpeed", 4f, "mouseSensitivity", 0.1f, "jumpHeight", 1f,
-            "gravity", 20f, "minCameraAngle", -80f, "maxCameraAngle", 80f, "raycastPoints", new[] { Obj("Feet", player.transform, 0, -0.95f).transform },
-            "raycastLength", 0.2f, "runModule", runModule, "groundMask", (LayerMask)1, "cameraTransform", cameraObject.transform,
+            "gravity", 20f, "minCameraAngle", -80f, "maxCameraAngle", 80f, "raycastPoints", new[] { Obj("Feet", player.transform, 0, -0.9f).transform },
+            "raycastLength", 0.12f, "runModule", runModule, "groundMask", (LayerMask)1, "cameraTransform", cameraObject.transform,
             "headBobFrequency", 10f, "headBobAmplitude", 0.05f, "headBobSmoothTime", 5f, "upPoint", head, "sitSpeed", 2f, "sitY", 0f,
             "sitSpeedMultiplier", 0.5f, "cam", camera, "minFov", 60f, "maxFov", 75f, "fovChangeSpeed", 60f, "maxFovSpeed", 8f);
         Add<FootStepGenerator>(player, "audioSource", Source("Footsteps", player.transform), "fallSource", Source("Landing", player.transform),
@@ -183,7 +183,7 @@ public static class Scenes
         Set(costumManager, "costumSetter", recruiter);
 
         // The resident, his door and his house.
-        GameObject npc = Obj("Resident", null, 0, 1, 9.5f, 180);
+        GameObject npc = Obj("Resident", null, 0, 1, 9.2f, 180);
         Transform npcIndicator = Obj("Resident indicator", npc.transform, 0, 0.6f).transform;
         DialogueStarter starter = Add<DialogueStarter>(npc, "interactIndicator", npcIndicator, "Ignore", true);
         DialogueManager dialogueManager = Add<DialogueManager>(npc);
@@ -222,8 +222,8 @@ public static class Scenes
             });
         LookingHandler residentView = Interactable<LookingHandler>("Resident view", null, 0, 6, 9.5f, 0, "indicatorGroup", lookIndicator,
             "targetCameraPosition", Point("Resident view point", null, 0, 1.6f, 8.3f), "imageRotateSpeed", 2f, "findRadius", 60f,
-            "Ignore", true, "targets", new[] { Item<LookableItem>("Ring", null, 0.3f, 1.3f, 9.4f, "A wedding ring, worn thin.",
-                ClueManager.ClueType.Loneless, "A pawned ring's receipt.", ClueManager.ClueType.Money) });
+            "Ignore", true, "targets", new[] { Item<LookableItem>("Ring", null, 0.3f, 1.3f, 9.1f, "A wedding ring, worn thin.",
+                ClueManager.ClueType.Loneless, "A pawned ring's receipt.", ClueManager.ClueType.Money, "Ignore", true) });
         Get<UnityEngine.Events.UnityEvent>(residentView, "OnExit").AddListener(() => dialogueManager.StartDialogue());
 
         // Triggers.
@@ -239,7 +239,7 @@ public static class Scenes
         TimelineAsset Timeline(string name) => With(ScriptableObject.CreateInstance<TimelineAsset>(), "name", name, "fixedDuration", 3.0);
         GameEnder gameEnder = Add<GameEnder>(managers, "typeText", resultText, "winText", "You helped him. He lets you help.",
             "loseText", "He called the police.", "cutScenCamera", cutscene, "group", endScreen,
-            "disasbledObjects", new[] { hud.gameObject }, "director", director, "win", Timeline("Win"), "lose", Timeline("Lose"),
+            "disasbledObjects", new[] { hud.gameObject, dialogueGroup.gameObject }, "director", director, "win", Timeline("Win"), "lose", Timeline("Lose"),
             "winSource", Source("Win", managers.transform, 2), "loseSource", Source("Lose", managers.transform, 2));
         director.stopped += _ => gameEnder.ShowUI();
         restart.onClick.AddListener(gameEnder.RestartGame);
@@ -291,7 +291,7 @@ public static class Scenes
         DialoguePhrase timed = Phrase("A social worker? Why now? Answer me, quickly.", resident, null, "UseTimer", true);
         DialoguePhrase silence = Phrase("Nothing to say? Then leave.", resident, DialogueOptionAction.CloseDoor, "BlockCostum", true);
         DialoguePhrase angry = Phrase("Get out of here!", PhraseType.NPC_Angry, DialogueOptionAction.CloseDoor);
-        DialoguePhrase alone = Phrase("Since my wife died nobody comes by.", resident, DialogueOptionAction.CloseDoor,
+        DialoguePhrase alone = Phrase("Since my wife died nobody comes by.", resident, DialogueOptionAction.None,
             "BlockOneClue", true, "BlockSecondClue", true);
         DialoguePhrase phone = Phrase("Hold on, my phone is ringing.", resident, null);
         DialoguePhrase wait = Phrase("He goes inside to answer the phone.", PhraseType.System, DialogueOptionAction.None);

@@ -428,8 +428,13 @@ namespace UnityEngine
         public static bool ClickButton(string text)
         {
             Button button = ClickableButtons().FirstOrDefault(b => Label(b).Contains(text));
-            button?.onClick.Invoke();
-            return button != null;
+            if (button == null)
+            {
+                return false;
+            }
+
+            button.onClick.Invoke();
+            return true;
         }
 
         /// <summary>
