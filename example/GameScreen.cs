@@ -64,6 +64,11 @@ public class GameScreen
             }
         }
 
+        foreach (UIShaker shaker in Object.FindObjectsByType<UIShaker>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
+        {
+            lines["shaking " + shaker.name] = shaker.GetComponent<RectTransform>().anchoredPosition.ToString();
+        }
+
         lines["buttons"] = string.Join(" ", Engine.ClickableButtons().Select(b => "[" + Engine.Label(b) + "]"));
         foreach (UILine line in Object.FindObjectsByType<UILine>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
         {
