@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class Commands
 {
-    public const string Help = "press KEY | hold KEY FRAMES | look DX DY [FRAMES] | mouse X Y | click [TEXT] | hover TEXT | unhover | wait FRAMES | quit";
+    public const string Help = "press KEY | hold KEY[+KEY] FRAMES | look DX DY [FRAMES] | mouse X Y | click [TEXT] | hover TEXT | unhover | wait FRAMES | quit";
 
     /// <summary>
     /// Runs one command; returns a message when it could not be done.
@@ -62,11 +62,22 @@ public static class Commands
         }
     }
 
-    private static void Hold(string key, int frames)
+    /// <summary>
+    /// Holds one key, or several joined by '+'.
+    /// </summary>
+    private static void Hold(string keys, int frames)
     {
-        Engine.SetKey("<Keyboard>/" + key, true);
+        foreach (string key in keys.Split('+'))
+        {
+            Engine.SetKey("<Keyboard>/" + key, true);
+        }
+
         Engine.Step(frames);
-        Engine.SetKey("<Keyboard>/" + key, false);
+        foreach (string key in keys.Split('+'))
+        {
+            Engine.SetKey("<Keyboard>/" + key, false);
+        }
+
         Engine.Step();
     }
 

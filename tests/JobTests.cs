@@ -11,9 +11,6 @@ using static Play;
 /// </summary>
 public class JobTests
 {
-    private static void Near(Vector3 expected, Vector3 actual, float within = 0.05f) =>
-        Assert.True(Vector3.Distance(expected, actual) < within, expected + " != " + actual);
-
     [Fact]
     public void J01_IntroPlaysMusicThenLoadsTheGameInjectedWithTheDefaultOutfit()
     {
@@ -211,6 +208,7 @@ public class JobTests
         Do("press e");
         Assert.Equal("Outfit: own clothes", Text("Costume label"));
         Assert.False(Find<Transform>("Own clothes rack outfit").gameObject.activeSelf);
+        Assert.False(Find<Transform>("Recruiter outfit").gameObject.activeSelf);
     }
 
     [Fact]

@@ -40,6 +40,9 @@ public static class Play
     public static bool Shown(string text) =>
         Object.FindObjectsByType<TMP_Text>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Any(t => Engine.IsVisible(t) && t.text == text);
 
+    public static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual);
+
     public static int Heard(string sound) => Engine.Sounds.Count(s => s.EndsWith(": " + sound));
 
     public static Transform Player => Find<PlayerController>().transform;

@@ -192,6 +192,4 @@ public class RuleTests
         Do("press escape", "wait 30");
         Assert.Equal(1, Time.timeScale);
     }
-
-    private static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
 }

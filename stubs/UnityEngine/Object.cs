@@ -42,15 +42,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (obj is GameObject go)
-            {
-                Engine.DestroyNow(go);
-            }
-            else if (obj is Component c && c)
-            {
-                c.gameObject.components.Remove(c);
-                c.destroyed = true;
-            }
+            Engine.DestroyNow((GameObject)obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
