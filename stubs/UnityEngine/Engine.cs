@@ -8,9 +8,7 @@ using System.Reflection;
 using DG.Tweening;
 using TMPro;
 using UnityEngine.EventSystems;
-using UnityEngine.InputSystem;
 using UnityEngine.Playables;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -111,30 +109,23 @@ namespace UnityEngine
 
         private static void Send(string message)
         {
-            foreach (MonoBehaviour mb in Live().Where(mb => mb.started && mb.isActiveAndEnabled))
+            foreach (MonoBehaviour mb in Live().Where(mb => mb && mb.started && mb.isActiveAndEnabled))
             {
-                if (mb && mb.isActiveAndEnabled)
-                {
-                    Call(mb, message);
-                }
+                Call(mb, message);
             }
         }
 
         internal static object Call(MonoBehaviour mb, string message, params object[] args)
         {
-            MethodInfo method;
-            lock (methods)
+            if (!methods.TryGetValue((mb.GetType(), message), out MethodInfo method))
             {
-                if (!methods.TryGetValue((mb.GetType(), message), out method))
+                for (Type t = mb.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
-                    for (Type t = mb.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    {
-                        method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                            .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
-                    }
-
-                    methods[(mb.GetType(), message)] = method;
+                    method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
                 }
+
+                methods[(mb.GetType(), message)] = method;
             }
 
             try
