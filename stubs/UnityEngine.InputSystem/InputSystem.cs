@@ -11,15 +11,7 @@ namespace UnityEngine.InputSystem
         private static readonly HashSet<string> held = new HashSet<string>();
         private static Vector2 mouseDelta;
 
-        internal static float Read(string path)
-        {
-            if (path == "<Mouse>/delta")
-            {
-                return 0f;
-            }
-
-            return held.Contains(path) ? 1f : 0f;
-        }
+        internal static float Read(string path) => held.Contains(path) ? 1f : 0f;
 
         internal static Vector2 MouseDelta => mouseDelta;
 
