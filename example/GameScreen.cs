@@ -50,7 +50,7 @@ public class GameScreen
 
         foreach (TMP_Text text in Object.FindObjectsByType<TMP_Text>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Where(Engine.IsVisible))
         {
-            if (text.text != "" && !InButton(text))
+            if (text.text != "" && text.GetComponentInParent<Button>() == null)
             {
                 lines["text " + text.name] = text.text.Trim().Replace("\n", " | ");
             }
@@ -100,19 +100,6 @@ public class GameScreen
         soundsShown = Engine.Sounds.Count;
         last = now;
         return changes;
-    }
-
-    private static bool InButton(Component c)
-    {
-        for (Transform t = c.transform; t != null; t = t.parent)
-        {
-            if (t.GetComponent<Button>() != null)
-            {
-                return true;
-            }
-        }
-
-        return false;
     }
 
     private static string Number(float value) => value.ToString("0.##", CultureInfo.InvariantCulture);

@@ -15,7 +15,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Descendants(transform, includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
 
-        internal T GetComponentInParent<T>() where T : Component
+        public T GetComponentInParent<T>() where T : Component
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
