@@ -50,11 +50,18 @@ public class ClueManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds to the pressureCount tally without recording any clue.
+    /// Adds to the pressureCount tally without recording any clue; reaching it works as in SetOption.
     /// </summary>
     public void BlockClue()
     {
         CurPressureCount++;
+
+        if (CurPressureCount == pressureCount && ! HasPressureOption(ClueType.Medical) && ! HasPressureOption(ClueType.Loneless) && ! HasPressureOption(ClueType.Money))
+        {
+            pressureSource.Play();
+            selectedOptions[ClueType.AllClues] = optionsToPressure;
+            indicator.DOPunchScale(Vector3.one * punchPower, punchTime);
+        }
     }
 
     public bool HasAnyPressureOption()

@@ -87,6 +87,13 @@ public class RuleTests
         Engine.Step(70);
         Assert.True(Clues.HasPressureOption(ClueManager.ClueType.Time));
         Assert.Equal(2, Heard("Pressure"));
+
+        Game();
+        Clues.SetOption("Pills", ClueManager.ClueType.Medical);
+        Clues.BlockClue();
+        Clues.BlockClue();
+        Clues.BlockClue();
+        Assert.True(Clues.HasPressureOption(ClueManager.ClueType.AllClues));
     }
 
     [Fact]
