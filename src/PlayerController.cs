@@ -187,6 +187,7 @@ public class PlayerController : MonoBehaviour
         // Clearing mouse input stops the last mouse delta from turning the player away again after
         // the snap.
         mouseInput = Vector2.zero;
+        xRotation = 0f;
         cameraTransform.localEulerAngles = new Vector3(0f, 0f, 0f);
     }
     

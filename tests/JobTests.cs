@@ -335,6 +335,7 @@ public class JobTests
     public void J13_PickingUpThePillsGetsThePlayerCaught()
     {
         Game();
+        Do("look 0 -100");
         Stand(1.66f, 11.12f, 3, 12);
         Do("press e", "wait 40", "click heart", "wait 20");
         Near(Find<Transform>("Catch point").position, Find<DialogueManager>().transform.position);
@@ -342,6 +343,7 @@ public class JobTests
         Assert.False(Dialogue.Opened);
         Do("wait 110");
         Assert.InRange(Player.eulerAngles.y, 260, 280);
+        Assert.InRange(Mathf.DeltaAngle(0, Camera.main.transform.localEulerAngles.x), -1, 1);
         Assert.Contains("What are you doing with my pills?!", Text("Dialogue log"));
     }
 
