@@ -44,8 +44,8 @@ public class ShapeMenuOpener : MonoBehaviour
             tween.Kill();
         }
 
-        // Closing shrinks the mask to zero size, hiding the content it clips.
-        tween = mask.DOSizeDelta(Vector2.zero, showTime);
+        // Closing shrinks the mask to zero size, hiding the content it clips, also while paused.
+        tween = mask.DOSizeDelta(Vector2.zero, showTime).SetUpdate(true);
         group.blocksRaycasts = false;
         group.interactable = false;
     }

@@ -387,6 +387,8 @@ public class JobTests
         line.PointB = new Vector2(10, 0);
         line.LineColor = Color.black;
         Time.timeScale = 0;
+        Find<RectTransform>("Mask").sizeDelta = Vector2.one;
+        Find<ShapeMenuOpener>().Hide();
         Find<SubtitleManager>().SetSubtitle("Hello");
         Find<EaseAudioSourse>().Play();
         Do("wait 30");
@@ -394,5 +396,6 @@ public class JobTests
         Assert.All(line.Mesh, v => Assert.Equal(Color.black, v.color));
         Assert.Equal(1, Find<CanvasGroup>("Subtitles").alpha);
         Assert.Equal(1, Find<AudioSource>("Base music").volume);
+        Assert.Equal(Vector2.zero, Find<RectTransform>("Mask").sizeDelta);
     }
 }
