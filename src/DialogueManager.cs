@@ -247,10 +247,10 @@ private System.Collections.IEnumerator PlaySound(PhraseType t)
         cursorManager.SetLockMode(true);
         inputManager.SetPlayerEnabled(true);
         inDialogue = false;
-        // Runs the last phrase's exit action after the UI is closed; CloseDialogue here re-enters
-        // and is stopped by the guard above.
-        HandleAction(currentAction);
+        // Releases the door, then runs the last phrase's exit action, so LookNPC can block it
+        // again; CloseDialogue here re-enters and is stopped by the guard above.
         door.OnDialogueClose();
+        HandleAction(currentAction);
     }
 
     private void OnOptionSelect(DialoguePhrase.DialogueOption option)
