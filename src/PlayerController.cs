@@ -319,9 +319,8 @@ public class PlayerController : MonoBehaviour
         float currentRotationY = transform.eulerAngles.y;
         float deltaAngle = Mathf.DeltaAngle(previousRotationY, currentRotationY);
 
-        // Very short frames give rotationSpeed 0 so dividing by a tiny deltaTime cannot produce a
-        // huge tilt spike.
-        if (Time.deltaTime < 0.01f)
+        // A paused frame gives rotationSpeed 0, since a zero deltaTime cannot be divided by.
+        if (Time.deltaTime <= 0f)
         {
             rotationSpeed = 0f;
         }
